@@ -2,9 +2,9 @@
  * Talks to a Growl server. RegisterGrowl announces the application with its icon and two
  * notification types, MLB and Application Update, and the SendGrowl overloads post notifications
  * under one of those names. The shared growlAppName ties each send to that registration, so
- * RegisterGrowl is expected to run before any send. Each method builds its own GrowlConnector with
- * no arguments, so no connection state is kept between calls and the server values stored in
- * SettingsFile are not passed here.
+ * RegisterGrowl is expected to run before any send. Each method builds its own GrowlConnector from
+ * the server address, password and port stored in SettingsFile, so no connection state is kept
+ * between calls and a saved change applies to the next call.
  */
 using System;
 using Growl.CoreLibrary;
@@ -18,6 +18,11 @@ namespace SportsScoresGrowler
     {
         public static string growlAppName = "Sports Scores Growler";
 
+        private static GrowlConnector NewGrowlConnector()
+        {
+            return new GrowlConnector(SettingsFile.settings["GrowlServerPassword"], SettingsFile.settings["GrowlServerAddress"], Convert.ToInt32(SettingsFile.settings["GrowlServerPort"]));
+        }
+
         /// <summary>
         /// Sends a simple Growl Notification
         /// </summary>
@@ -30,7 +35,7 @@ namespace SportsScoresGrowler
         /// <param name="notificationText">The text of the Growl notification window</param>
         public static void SendGrowl(string notificationName, string id, string title, string notificationText)
         {
-            GrowlConnector sendGrowl = new GrowlConnector();
+            GrowlConnector sendGrowl = NewGrowlConnector();
             Notification notification;
 
             // notificationName must match a type registered in RegisterGrowl, and the id argument
@@ -52,7 +57,7 @@ namespace SportsScoresGrowler
         /// <param name="callbackUrl">The weblink URL</param>
         public static void SendGrowl(string notificationName, string id, string title, string notificationText, Uri callbackUrl)
         {
-            GrowlConnector sendGrowl = new GrowlConnector();
+            GrowlConnector sendGrowl = NewGrowlConnector();
             // The URL string becomes the callback context, which is what makes this notification
             // clickable, unlike the first overload. A null callbackUrl throws here on ToString.
             CallbackContext growlCallbackContext = new CallbackContext(callbackUrl.ToString());
@@ -68,7 +73,7 @@ namespace SportsScoresGrowler
         public static void RegisterGrowl()
         {
             Growl.Connector.Application growlApplication = new Growl.Connector.Application(growlAppName);
-            GrowlConnector registerGrowl = new GrowlConnector();
+            GrowlConnector registerGrowl = NewGrowlConnector();
 
             growlApplication.Icon = Resources.Sports_icon;
             //Create Notification types and assign an image

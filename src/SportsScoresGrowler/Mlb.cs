@@ -9,7 +9,11 @@ namespace SportsScoresGrowler
 {
     class Mlb
     {
-        private static bool b_LoggingEnabled = true;
+        // Logging follows the EnableLogging setting, so a saved change applies at once.
+        private static bool b_LoggingEnabled
+        {
+            get { return SettingsFile.settings.ContainsKey("EnableLogging") && SettingsFile.settings["EnableLogging"] == "True"; }
+        }
 
         public static Dictionary<int, MlbGame> lastGamesStatus = new Dictionary<int, MlbGame>();
         public static Dictionary<int, MlbGame> thisGamesStatus = new Dictionary<int, MlbGame>();
@@ -801,6 +805,11 @@ namespace SportsScoresGrowler
                 }
             }
 
+            BuildWatchedTeamsList();
+        }
+
+        internal static void BuildWatchedTeamsList()
+        {
             // load watched teams dictionary
             watchedTeamsList.Clear();
             foreach (KeyValuePair<string, string> entry in settings)
