@@ -5,6 +5,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -57,6 +58,9 @@ namespace SportsScoresGrowler.Tests
             Assert.False(teams.GetItemChecked(teams.Items.IndexOf("Boston")));
             Assert.True(teams.GetItemChecked(teams.Items.IndexOf("Toronto")));
             Assert.Single(TestRun.growl.WaitFor("GNTP/1.0 REGISTER", "Application-Name: Sports Scores Growler", "Notification-Name: MLB", "Notification-Name: Application Update"));
+            NotifyIcon trayIcon = (NotifyIcon)typeof(Form1).GetField("notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            Assert.True(trayIcon.Visible);
+            Assert.NotNull(trayIcon.Icon);
 
         }
 
