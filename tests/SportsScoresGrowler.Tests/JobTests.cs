@@ -61,7 +61,6 @@ namespace SportsScoresGrowler.Tests
             NotifyIcon trayIcon = (NotifyIcon)typeof(Form1).GetField("notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
             Assert.True(trayIcon.Visible);
             Assert.NotNull(trayIcon.Icon);
-
         }
 
         [Fact]
@@ -79,7 +78,7 @@ namespace SportsScoresGrowler.Tests
             Poll(Feed("Philadelphia 5   NY Mets 2 (TOP 5TH)", "2 outs"));
             Poll(Feed("Philadelphia 6   NY Mets 2 (TOP 5TH)", "2 outs"));
             Assert.Single(TestRun.growl.WaitFor("GNTP/1.0 NOTIFY", "Philadelphia 6"));
-            Assert.DoesNotContain(TestRun.growl.messages, m => m.Contains("Philadelphia 5"));
+            Assert.DoesNotContain(TestRun.growl.Received(), m => m.Contains("Philadelphia 5"));
         }
 
         [Fact]
@@ -95,7 +94,7 @@ namespace SportsScoresGrowler.Tests
 
             Poll(Feed("Philadelphia 4   NY Mets 2 (TOP 5TH)", "2 outs", "Boston 2   NY Yankees 0 (TOP 3RD)"));
             Assert.Single(TestRun.growl.WaitFor("GNTP/1.0 NOTIFY", "Boston 2"));
-            Assert.DoesNotContain(TestRun.growl.messages, m => m.Contains("Philadelphia"));
+            Assert.DoesNotContain(TestRun.growl.Received(), m => m.Contains("Philadelphia"));
         }
 
         [Theory]
@@ -217,7 +216,7 @@ namespace SportsScoresGrowler.Tests
             form = TestRun.Start();
             TestRun.growl.WaitFor("GNTP/1.0 REGISTER");
             Thread.Sleep(1000);
-            Assert.DoesNotContain(TestRun.growl.messages, m => m.Contains("GNTP/1.0 NOTIFY"));
+            Assert.DoesNotContain(TestRun.growl.Received(), m => m.Contains("GNTP/1.0 NOTIFY"));
 
             form.Dispose();
             TestRun.web.files["/latestversion.txt"] = "1.0.1\n";

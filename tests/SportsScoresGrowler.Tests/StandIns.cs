@@ -58,6 +58,17 @@ namespace SportsScoresGrowler.Tests
         }
 
         /// <summary>
+        /// A copy of the messages received so far, taken while none is being added.
+        /// </summary>
+        public List<string> Received()
+        {
+            lock (messages)
+            {
+                return messages.ToList();
+            }
+        }
+
+        /// <summary>
         /// Waits for the messages that hold every part given, and returns them.
         /// </summary>
         public List<string> WaitFor(params string[] parts)
@@ -102,11 +113,9 @@ namespace SportsScoresGrowler.Tests
             while (true)
             {
                 HttpListenerContext context = listener.GetContext();
+                // The program asks while the test waits on its answer, so files never changes meanwhile.
                 string body;
-                lock (files)
-                {
-                    files.TryGetValue(context.Request.Url.AbsolutePath, out body);
-                }
+                files.TryGetValue(context.Request.Url.AbsolutePath, out body);
                 context.Response.StatusCode = body == null ? 404 : 200;
                 byte[] bytes = Encoding.UTF8.GetBytes(body ?? "");
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
