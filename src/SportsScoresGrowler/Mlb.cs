@@ -416,12 +416,12 @@ namespace SportsScoresGrowler
                 thisGame.started = !thisGame.gameDataString.Contains(" at ");
                 thisGame.complete = thisGame.gameDataString.Contains("FINAL");
                 thisGame.status = GetDataValue(gameKey, responseFromServer);
-                thisGame.inning = GetDataValue("(", ")", thisGame.status);
+                thisGame.inning = thisGame.status.Contains("(") ? GetDataValue("(", ")", thisGame.status) : "";
                 if (thisGame.inning == "")
                 {
                     thisGame.inning = "DELAYED";
                 }
-                thisGame.score = thisGame.status.Substring(0, (thisGame.status.IndexOf("(") - 1));
+                thisGame.score = thisGame.status.Contains("(") ? thisGame.status.Substring(0, (thisGame.status.IndexOf("(") - 1)) : thisGame.status;
 
                 // check for descriptions
                 int thisGameDescription = Convert.ToInt32(GetDataValue("&mlb_s_right" + i + "_count=", responseFromServer));
@@ -511,7 +511,11 @@ namespace SportsScoresGrowler
 
                         Log("There is a watched team in this game");
 
-                        if (thisGameStatus.Value.score != lastGamesStatus[thisGameStatus.Key].score ||
+                        if (!lastGamesStatus.ContainsKey(thisGameStatus.Key))
+                        {
+                            Log("This game was not in the last poll");
+                        }
+                        else if (thisGameStatus.Value.score != lastGamesStatus[thisGameStatus.Key].score ||
                             thisGameStatus.Value.outs != lastGamesStatus[thisGameStatus.Key].outs ||
                             thisGameStatus.Value.inning != lastGamesStatus[thisGameStatus.Key].inning)
                         // if we are not updating due to a change in score, outs or
@@ -782,7 +786,7 @@ namespace SportsScoresGrowler
             
             try
             {
-                xmlDoc.Load(mlbSettingsFile);
+                xmlDoc.Load(settingsFile);
             }
             catch (Exception e)
             {
@@ -823,9 +827,10 @@ namespace SportsScoresGrowler
 
         public static void SaveSettings(string settingsFile)
         {
+            XmlTextWriter writer = null;
             try
             {
-                XmlTextWriter writer = new XmlTextWriter(mlbSettingsFile, null);
+                writer = new XmlTextWriter(settingsFile, null);
                 
                 writer.Formatting = Formatting.Indented;
                 writer.WriteStartDocument(false);
@@ -844,11 +849,17 @@ namespace SportsScoresGrowler
                 writer.WriteEndElement();
 
                 writer.Flush();
-                writer.Close();
             }
             catch (Exception e)
             {
                 MessageBox.Show("There was an error saving the settings. The error message was " + e.Message);
+            }
+            finally
+            {
+                if (writer != null)
+                {
+                    writer.Close();
+                }
             }
         }
         #endregion

@@ -106,22 +106,29 @@ namespace SportsScoresGrowler
         {
             //Set up settings file
             XmlTextWriter ssgConfigurationFile = new XmlTextWriter(ssgSettingsFile, null);
-            ssgConfigurationFile.Formatting = Formatting.Indented;
-            ssgConfigurationFile.WriteStartDocument(false);
-            ssgConfigurationFile.WriteStartElement("SportsScoresGrowler");
-            //Save settings
-            foreach (KeyValuePair<string,string> _setting in settings)
+            try
             {
-                ssgConfigurationFile.WriteStartElement("setting");
-                ssgConfigurationFile.WriteAttributeString("name", _setting.Key);
-                ssgConfigurationFile.WriteAttributeString("value", _setting.Value);
+                ssgConfigurationFile.Formatting = Formatting.Indented;
+                ssgConfigurationFile.WriteStartDocument(false);
+                ssgConfigurationFile.WriteStartElement("SportsScoresGrowler");
+                //Save settings
+                foreach (KeyValuePair<string,string> _setting in settings)
+                {
+                    ssgConfigurationFile.WriteStartElement("setting");
+                    ssgConfigurationFile.WriteAttributeString("name", _setting.Key);
+                    ssgConfigurationFile.WriteAttributeString("value", _setting.Value);
+                    ssgConfigurationFile.WriteEndElement();
+                }
+                //Save File
                 ssgConfigurationFile.WriteEndElement();
+                // Flush and Close are what put the written content on disk and release the file, and
+                // Close runs even when a write throws.
+                ssgConfigurationFile.Flush();
             }
-            //Save File
-            ssgConfigurationFile.WriteEndElement();
-            // Flush and Close are what put the written content on disk and release the file.
-            ssgConfigurationFile.Flush();
-            ssgConfigurationFile.Close();
+            finally
+            {
+                ssgConfigurationFile.Close();
+            }
         }
     }
 }

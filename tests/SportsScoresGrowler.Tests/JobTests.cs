@@ -79,6 +79,13 @@ namespace SportsScoresGrowler.Tests
             Poll(Feed("Philadelphia 6   NY Mets 2 (TOP 5TH)", "2 outs"));
             Assert.Single(TestRun.growl.WaitFor("GNTP/1.0 NOTIFY", "Philadelphia 6"));
             Assert.DoesNotContain(TestRun.growl.Received(), m => m.Contains("Philadelphia 5"));
+
+            // A game that the last poll lacked, then a delayed one with no inning, break no poll.
+            Func<string, string, string> withThirdGame = (feed, game) => feed.Replace("&mlb_s_count=2",
+                "&mlb_s_left3=" + game.Replace(" ", "%20") + "&mlb_s_right3_count=0&mlb_s_count=3");
+            Poll(withThirdGame(Feed("Philadelphia 7   NY Mets 2 (TOP 5TH)", "2 outs"), "Toronto 0   Baltimore 0 (TOP 1ST)"));
+            Poll(withThirdGame(Feed("Philadelphia 8   NY Mets 2 (TOP 5TH)", "2 outs"), "Toronto 0   Baltimore 0 DELAYED"));
+            Assert.Single(TestRun.growl.WaitFor("GNTP/1.0 NOTIFY", "Philadelphia 8"));
         }
 
         [Fact]
