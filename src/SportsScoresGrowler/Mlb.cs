@@ -496,8 +496,6 @@ namespace SportsScoresGrowler
                 bool outsChanged = false;
                 bool scoreChanged = false;
 
-                int i = 1;
-
                 foreach (KeyValuePair<int, MlbGame> thisGameStatus in thisGamesStatus)
                 {
 
@@ -558,14 +556,6 @@ namespace SportsScoresGrowler
                             // check for scoring
                             scoreChanged = (thisGameStatus.Value.score != lastGamesStatus[thisGameStatus.Key].score) ? true : false;
                             Log("isScoreChanged = " + Convert.ToString(scoreChanged));
-
-                            // get this games description message
-                            string thisGamesDescriptionMessage = "";
-                            if (thisGamesStatus[thisGameStatus.Key].descriptions.Count > 0)
-                            {
-                                thisGamesDescriptionMessage = "&mlb_s_right" + i + "_1";
-                                string test = thisGamesStatus[thisGameStatus.Key].descriptions[thisGamesDescriptionMessage];
-                            }
 
                             // ---------
                             // notification determination
@@ -735,8 +725,6 @@ namespace SportsScoresGrowler
                     {
                         Log("There is NOT a watched team in this game.");
                     }
-
-                    i++;
                 }
             }
 
@@ -753,26 +741,18 @@ namespace SportsScoresGrowler
         #region Parsing
         private static string GetDataValue(string needle, string haystack)
         {
-            string ret = "~#~";
-
             int start = haystack.IndexOf(needle) + needle.Length;
             int end = haystack.Substring(start).IndexOf("&mlb_s_");
 
-            ret = haystack.Substring(start, end);
-
-            return ret;
+            return haystack.Substring(start, end);
         }
 
         private static string GetDataValue(string startKey, string endKey, string haystack)
         {
-            string ret = "~#~";
-
             int start = haystack.IndexOf(startKey) + startKey.Length;
             int end = haystack.Substring(start).IndexOf(endKey);
 
-            ret = haystack.Substring(start, end);
-
-            return ret;
+            return haystack.Substring(start, end);
         }
         #endregion
 
