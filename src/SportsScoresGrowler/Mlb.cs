@@ -424,15 +424,15 @@ namespace SportsScoresGrowler
                 thisGame.score = thisGame.status.Contains("(") ? thisGame.status.Substring(0, (thisGame.status.IndexOf("(") - 1)) : thisGame.status;
 
                 // check for descriptions
-                int thisGameDescription = Convert.ToInt32(GetDataValue("&mlb_s_right" + i + "_count=", responseFromServer));
+                int thisGameDescriptionCount = Convert.ToInt32(GetDataValue("&mlb_s_right" + i + "_count=", responseFromServer));
 
-                for (int j = 1; j <= thisGameDescription; j++)
+                for (int j = 1; j <= thisGameDescriptionCount; j++)
                 {
                     string descriptionKey = "&mlb_s_right" + i + "_" + j + "";
                     thisGame.descriptions.Add(descriptionKey, GetDataValue(descriptionKey + "=", responseFromServer));
                 }
 
-                if (thisGameDescription > 0)
+                if (thisGameDescriptionCount > 0)
                 {
                     
                     // if we are in the inning
@@ -453,15 +453,15 @@ namespace SportsScoresGrowler
                     thisGame.outs = "3 outs";
                 }
 
-                if (thisGameDescription > 0)
+                if (thisGameDescriptionCount > 0)
                 {
                     // if this is a new game, then the starting pitchers should be available
                     // records will be in timezone order, so we must be starting a new game
                     if (thisGame.inning.Contains(" PM ") || thisGame.inning.Contains(" AM "))
                     {
                         // check description
-                        string outsMessage = "&mlb_s_right" + i + "_1";
-                        thisGame.startingPitchers = thisGame.descriptions[outsMessage];
+                        string pitchersMessage = "&mlb_s_right" + i + "_1";
+                        thisGame.startingPitchers = thisGame.descriptions[pitchersMessage];
                     }
                 }
 

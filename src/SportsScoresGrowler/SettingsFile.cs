@@ -75,8 +75,8 @@ namespace SportsScoresGrowler
             }
 
             //Get the Xml Configruation values in ssgConfigDoc
-            XmlNodeList ssgConfigurationFile = ssgConfigDoc.SelectNodes("/SportsScoresGrowler/setting");
-            foreach (XmlNode _setting in ssgConfigurationFile)
+            XmlNodeList settingNodes = ssgConfigDoc.SelectNodes("/SportsScoresGrowler/setting");
+            foreach (XmlNode _setting in settingNodes)
             {
                 // Each setting element needs both a name and a value attribute, and a name
                 // repeated in the file makes Add throw.
